@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class CreatureController : MonoBehaviour, IMapController
+{
+    public Transform p;
+    public Camera natureCam;
+
+    public void CloseLevel()
+    {
+        this.natureCam.enabled = false;
+    }
+
+    /// <summary>
+    /// The offset of the player from this controller, in world units.
+    /// </summary>
+    public Vector2 GetPlayersCenterRelativePosition()
+    {
+        return this.p.position - this.transform.position;
+    }
+
+    public void StartLevel()
+    {
+        CreatureController.print("started");
+        this.natureCam.enabled = true;
+    }
+}
