@@ -84,7 +84,7 @@ public class CoolTracker : MonoBehaviour {
                 currev = ev;
             }
         }
-        GUI.Label(new Rect(0, 120, 300, 60), killcombo + "");
+        GUI.Label(new Rect(0, 120, 300, 60), ev);
     }
 
     void Update()

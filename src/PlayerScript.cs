@@ -439,6 +439,12 @@ public class PlayerScript : MonoBehaviour
         if (rayHit.rigidbody != null)
         {
             lastgroundtime = Time.time;
+            // Back on the ground after pressing S, the ceiling trick can be congratulated again.
+            if (inceiling && !Input.GetKey(KeyCode.S))
+            {
+                inceiling = false;
+                GetComponent<CoolTracker>().Inform("ground", 0);
+            }
             return true;
         }
         else

@@ -1,9 +1,11 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public class QuestTrackerScript : MonoBehaviour
 {
     public string[] TODO;
     public bool[] done;
+    public Text special;
     // Start is called before the first frame update
     void Start()
     {
@@ -27,5 +29,6 @@ public class QuestTrackerScript : MonoBehaviour
 
     public void ShowSpecial(string what)
     {
+        special.text = what;
     }
 }
