@@ -133,7 +133,7 @@ public static class Scenes
     }
 
     /// <summary>A creature's level: the player on the ground, an enemy on the way, the quest and End.</summary>
-    static void Level()
+    public static void Level()
     {
         var ground = Make("ground", 20, -1);
         ground.AddComponent<Rigidbody2D>().isKinematic = true;
@@ -181,6 +181,7 @@ public static class Scenes
         endCollider.isTrigger = true;
         endCollider.radius = 1;
         end.AddComponent<EnderTrigger>();
+        end.AddComponent<SpriteRenderer>();
 
         var cam = Make("Main Camera", 0, 1);
         cam.tag = "MainCamera";

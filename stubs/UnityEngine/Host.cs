@@ -32,6 +32,11 @@ namespace UnityEngine
         /// <summary>Forgets every scene, asset, object and input, and starts time again.</summary>
         public static void Reset()
         {
+            foreach (var g in objects)
+            {
+                g.destroyed = true;
+                g.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear(); destroys.Clear(); coroutines.Clear(); timers.Clear();
             scenes.Clear(); assets.Clear(); shaders.Clear();
             Input.held.Clear(); Input.previous.Clear(); Input.mousePosition = Vector3.zero;

@@ -38,8 +38,9 @@ namespace UnityEngine
             if (obj) Host.destroys.Add((obj, Time.time + t));
         }
 
-        public static Object FindObjectOfType(Type type) => Host.Behaviours(false).FirstOrDefault(type.IsInstanceOfType);
-        public static T[] FindObjectsOfType<T>() where T : Object => Host.Behaviours(false).OfType<T>().ToArray();
+        static List<Component> Live() => Host.objects.Where(g => g.live).SelectMany(g => g.components).ToList();
+        public static Object FindObjectOfType(Type type) => Live().FirstOrDefault(type.IsInstanceOfType);
+        public static T[] FindObjectsOfType<T>() where T : Object => Live().OfType<T>().ToArray();
     }
 
     public class GameObject : Object
