@@ -214,8 +214,7 @@ public class LevelTests
             Scenes.Make("hole", -10, 30).AddComponent<HoleScript>().popo = popo;
             Scenes.Make("popofy").AddComponent<PopofyScript>().popo = popo;
         });
-        Assert.InRange(World.All("popo").Count, 10, 11);
-        Assert.All(World.All("popo").Skip(1), p => Assert.InRange(p.transform.position.y, -630, -21));
+        Assert.Equal(10, World.All("popo").Count(p => p.transform.position.y < -20));
         World.Until(() => World.All("popo").Count > 14, 200);
         var hole = World.Find("hole").GetComponent<HoleScript>();
         typeof(HoleScript).GetField("count", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hole, 301);
