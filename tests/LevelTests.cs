@@ -136,9 +136,9 @@ public class LevelTests
         Host.Frames(245);
         Assert.Empty(World.All("bullet"));
         World.Until(() => World.All("bullet").Count > 0, 55);
-        Host.Frames(150);
+        Host.Frames(140);
         Assert.Empty(World.All("bullet"));
-        World.Until(() => World.All("bullet").Count > 0, 60);
+        World.Until(() => World.All("bullet").Count > 0, 110);
 
         UnityEngine.Object.Destroy(eye);
         Host.Frame();

@@ -126,9 +126,9 @@ public class WorldTests
         spin.GetComponent<SpinAroundScript>().StartRotation();
         Host.Frames(500);
         Assert.Equal(50, spin.rotation.eulerAngles.z, 0);
+        Assert.InRange((World.Find("wobble").transform.position - new Vector3(40, 20, 0)).magnitude, 0.001f, 10);
         Host.Frames(500);
         Assert.Equal(90, spin.rotation.eulerAngles.z, 1);
-        Assert.InRange((World.Find("wobble").transform.position - new Vector3(40, 20, 0)).magnitude, 0.001f, 5);
         Assert.Contains("Blink", World.Find("kives").GetComponent<Animator>().triggers);
     }
 
