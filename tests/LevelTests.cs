@@ -22,7 +22,7 @@ public class LevelTests
     static GameObject Zone(string name, float x, Type script)
     {
         var zone = World.Body(name, x, 1, radius: 1, kinematic: null, trigger: true);
-        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(script).Invoke(zone, null);
+        World.Add(zone, script);
         return zone;
     }
 

@@ -62,10 +62,12 @@ static class World
     public static GameObject Prefab(string name, params Type[] components)
     {
         var g = Host.Asset(name);
-        foreach (var t in components)
-            typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(g, null);
+        foreach (var t in components) Add(g, t);
         return g;
     }
+
+    public static void Add(GameObject g, Type component) =>
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(component).Invoke(g, null);
 
     public static List<GameObject> All(string name) =>
         UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToList();

@@ -66,8 +66,7 @@ namespace UnityEngine
         public static GameObject UI(string name, Transform parent = null)
         {
             var g = new GameObject(name);
-            g.components.Remove(g.transform);
-            g.transform = g.Attach(new RectTransform());
+            g.UseRectTransform();
             g.transform.SetParentLocal(parent);
             return g;
         }
@@ -87,7 +86,7 @@ namespace UnityEngine
         {
             Input.previous = Input.held;
             Input.held = new HashSet<KeyCode>(held);
-            foreach (var b in Behaviours(true).Where(b => !b.started).ToList())
+            foreach (var b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
                 Send(b, "Start");
@@ -96,7 +95,7 @@ namespace UnityEngine
             Physics2D.Step();
             if (Input.GetKeyUp(KeyCode.Mouse0)) Physics2D.MouseUp();
             Each("Update");
-            foreach (var t in timers.Where(t => t.due <= Time.time + 1e-4f).ToList())
+            foreach (var t in timers.Where(t => Reached(t.due)).ToList())
             {
                 timers.Remove(t);
                 if (t.target.live) t.target.SendMessage(t.method, null, SendMessageOptions.DontRequireReceiver);
@@ -110,23 +109,34 @@ namespace UnityEngine
             frameCount++;
         }
 
+        /// <summary>Whether a time has come, allowing for the steps' rounding.</summary>
+        static bool Reached(float due) => due <= Time.time + 1e-4f;
+
         static List<(Object obj, float due)> Due()
         {
-            var due = destroys.Where(d => d.due <= Time.time + 1e-4f).ToList();
+            var due = destroys.Where(d => Reached(d.due)).ToList();
             destroys.RemoveAll(due.Contains);
             return due;
         }
 
         static void Each(string message)
         {
-            foreach (var b in Behaviours(true).Where(b => b.started).ToList())
+            foreach (var b in Behaviours().Where(b => b.started))
                 if (b.enabled && b.gameObject.live) Send(b, message);
         }
 
-        /// <summary>The behaviours of active scene objects; with messaging, only the enabled and awoken ones.</summary>
-        internal static IEnumerable<MonoBehaviour> Behaviours(bool messaging) =>
-            objects.Where(g => g.live).SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => !messaging || b.enabled && b.awoken).ToList();
+        /// <summary>The components of that type on active scene objects.</summary>
+        internal static List<T> Live<T>() => objects.Where(g => g.live).SelectMany(g => g.components.OfType<T>()).ToList();
+
+        /// <summary>The enabled, awoken behaviours of active scene objects: those that get messages.</summary>
+        static List<MonoBehaviour> Behaviours() => Live<MonoBehaviour>().Where(b => b.enabled && b.awoken).ToList();
+
+        /// <summary>Sends a message to the behaviours of one object that get messages.</summary>
+        internal static void Message(GameObject g, string message, object arg)
+        {
+            foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
+                if (b.enabled && b.awoken && g.live) Send(b, message, arg);
+        }
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -196,7 +206,7 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList())
             {
                 bool ready = c.wait is WaitForEndOfFrame ? endOfFrame
-                    : !endOfFrame && (c.wait is WaitForSeconds ? Time.time >= c.due - 1e-4f : c.frame < frameCount);
+                    : !endOfFrame && (c.wait is WaitForSeconds ? Reached(c.due) : c.frame < frameCount);
                 if (!c.owner) coroutines.Remove(c);
                 else if (ready) Resume(c);
             }
@@ -274,11 +284,7 @@ namespace UnityEngine
         {
             var g = new GameObject(source.name) { tag = source.tag, layer = source.layer };
             if (!source.activeSelf) g.SetActive(false);
-            if (source.transform is RectTransform)
-            {
-                g.components.Remove(g.transform);
-                g.transform = g.Attach(new RectTransform());
-            }
+            if (source.transform is RectTransform) g.UseRectTransform();
             g.transform.localPosition = source.transform.localPosition;
             g.transform.localAngle = source.transform.localAngle;
             g.transform.localScale = source.transform.localScale;

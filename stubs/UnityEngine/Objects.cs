@@ -38,9 +38,8 @@ namespace UnityEngine
             if (obj) Host.destroys.Add((obj, Time.time + t));
         }
 
-        static List<Component> Live() => Host.objects.Where(g => g.live).SelectMany(g => g.components).ToList();
-        public static Object FindObjectOfType(Type type) => Live().FirstOrDefault(type.IsInstanceOfType);
-        public static T[] FindObjectsOfType<T>() where T : Object => Live().OfType<T>().ToArray();
+        public static Object FindObjectOfType(Type type) => Host.Live<Component>().FirstOrDefault(type.IsInstanceOfType);
+        public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
     }
 
     public class GameObject : Object
@@ -58,6 +57,13 @@ namespace UnityEngine
             this.name = name;
             transform = Attach(new Transform());
             Host.objects.Add(this);
+        }
+
+        /// <summary>A UI object's transform is a RectTransform.</summary>
+        internal void UseRectTransform()
+        {
+            components.Remove(transform);
+            transform = Attach(new RectTransform());
         }
 
         internal T Attach<T>(T c) where T : Component

@@ -114,8 +114,7 @@ namespace UnityEngine
             touching.Clear();
         }
 
-        static IEnumerable<Collider2D> Colliders() =>
-            Host.objects.Where(g => g.live).SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+        static List<Collider2D> Colliders() => Host.Live<Collider2D>().Where(c => c.enabled).ToList();
 
         static bool Dynamic(Rigidbody2D b) => b != null && !b.isKinematic;
 
@@ -221,7 +220,7 @@ namespace UnityEngine
         internal static void Step()
         {
             float dt = Time.deltaTime;
-            foreach (var body in Host.objects.Where(g => g.live).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList())
+            foreach (var body in Host.Live<Rigidbody2D>())
             {
                 if (!body.isKinematic)
                 {
@@ -234,7 +233,7 @@ namespace UnityEngine
                 if (body.angularVelocity != 0) body.rotation += body.angularVelocity * dt;
             }
 
-            var colliders = Colliders().ToList();
+            var colliders = Colliders();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var messages = new List<Action>();
             for (int i = 0; i < colliders.Count; i++)
@@ -282,12 +281,9 @@ namespace UnityEngine
         static void Tell(Collider2D self, Collider2D other, string message, object arg)
         {
             if (!self || !other) return;
-            var targets = new List<GameObject> { self.gameObject };
+            Host.Message(self.gameObject, message, arg);
             var body = self.attachedRigidbody;
-            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
-            foreach (var g in targets)
-                foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-                    if (b.enabled && b.awoken && g.live) Host.Send(b, message, arg);
+            if (body != null && body.gameObject != self.gameObject) Host.Message(body.gameObject, message, arg);
         }
 
         /// <summary>Sends OnMouseUp to the object whose collider lies under the mouse.</summary>
@@ -299,9 +295,7 @@ namespace UnityEngine
             var hit = Colliders().FirstOrDefault(c => c is CircleCollider2D circle
                 ? (p - c.Center).magnitude <= circle.Radius
                 : Math.Abs(p.x - c.Center.x) <= ((BoxCollider2D)c).Half.x && Math.Abs(p.y - c.Center.y) <= ((BoxCollider2D)c).Half.y);
-            if (hit != null)
-                foreach (var b in hit.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    if (b.enabled && b.awoken) Host.Send(b, "OnMouseUp", null);
+            if (hit != null) Host.Message(hit.gameObject, "OnMouseUp", null);
         }
     }
 
