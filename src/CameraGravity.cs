@@ -17,6 +17,7 @@ public class CameraGravity : MonoBehaviour {
     public void StartRotation()
     {
         upright = false;
+        origgravity = Physics2D.gravity;
         falltime = Time.time;
     }
 

@@ -102,6 +102,16 @@ public class LevelTests
         Assert.Single(World.All("kive"));
         Host.Frames(100);
         Assert.True(Physics2D.gravity.x > 1);
+        Vector2 tilt = Physics2D.gravity.normalized, turn = Camera.main.transform.up;
+
+        // The player's death reloads the level, still tilted; the second touch tilts the same way.
+        World.Player.GetComponent<HealthScript>().TakeDamage(1000);
+        Host.Frames(4);
+        Host.Frames(5, KeyCode.LeftArrow);
+        Host.Frames(112);
+        Assert.True(World.Done[1]);
+        Assert.True(Vector2.Dot(tilt, Physics2D.gravity.normalized) > 0.999f);
+        Assert.True(Vector2.Dot(turn, Camera.main.transform.up) > 0.999f);
 
         UnityEngine.SceneManagement.SceneManager.LoadScene("test");
         Host.Frames(2);
