@@ -107,15 +107,12 @@ public class LevelTests
         // The player's death reloads the level, still tilted; the second touch tilts the same way.
         World.Player.GetComponent<HealthScript>().TakeDamage(1000);
         Host.Frames(4);
+        Assert.Equal(0, Vector2.Dot(Physics2D.gravity.normalized, new Vector2(1, 0)), 2);
         Host.Frames(5, KeyCode.LeftArrow);
         Host.Frames(112);
         Assert.True(World.Done[1]);
         Assert.True(Vector2.Dot(tilt, Physics2D.gravity.normalized) > 0.999f);
         Assert.True(Vector2.Dot(turn, Camera.main.transform.up) > 0.999f);
-
-        UnityEngine.SceneManagement.SceneManager.LoadScene("test");
-        Host.Frames(2);
-        Assert.Equal(0, Vector2.Dot(Physics2D.gravity.normalized, new Vector2(1, 0)), 2);
     }
 
     [Fact]
