@@ -6,6 +6,9 @@ public class BlowingUp : MonoBehaviour {
     public int amt;
     private void OnDestroy()
     {
+        // An unloading scene destroys it too; that is no blast.
+        if (!gameObject.scene.isLoaded)
+            return;
         // Zero means ten pieces.
         if (amt==0)
             amt = 10;

@@ -7,7 +7,8 @@ public class CameraGravity : MonoBehaviour {
     public Vector2 gravity, origgravity;
     public bool upright;
     float falltime;
-    public void Awake()
+    // Start, not Awake, so that gravity is read after BearScript's Awake has reset it.
+    public void Start()
     {
         upright = true;
         origgravity = Physics2D.gravity;
@@ -26,8 +27,8 @@ public class CameraGravity : MonoBehaviour {
         if (upright)
         {
             SetGravityDirection(Physics2D.gravity+Random.insideUnitCircle*0.001f);
-            float dir = Mathf.Atan2(gravity.y, origgravity.x);
-            float soll = Mathf.Atan2(gravity.y, origgravity.x);
+            float dir = Mathf.Atan2(gravity.y, gravity.x);
+            float soll = Mathf.Atan2(origgravity.y, origgravity.x);
             if (Mathf.Abs(dir - soll) > 0.01f)
             {
                 gravity = Vector2.Lerp(gravity, origgravity, 0.006f);

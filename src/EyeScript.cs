@@ -24,6 +24,9 @@ public class EyeScript : MonoBehaviour {
 
     void OnDestroy()
     {
+        // An unloading scene destroys it too; that is no kill.
+        if (!gameObject.scene.isLoaded)
+            return;
         // Destroying the eye completes quest step 1 and moves "eggplace" to where it was.
         GameObject.Find("QuestTracker").GetComponent<QuestTrackerScript>().Did(1);
         GameObject.Instantiate(brokeneye, this.transform.position - Vector3.up * 4, Quaternion.identity);

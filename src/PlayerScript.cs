@@ -403,6 +403,7 @@ public class PlayerScript : MonoBehaviour
         if (Vector2.Dot(grounddir,Physs.down) > 0.1f)
         {
             dir *= -1;
+            gr *= -1;
             multip = 5;
         }
 
@@ -415,7 +416,7 @@ public class PlayerScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Losing the player reloads the level, unless dontReload is set.
+    /// Losing the player reloads the level, unless dontReload is set or the scene is unloading.
     /// </summary>
     void OnDestroy()
     {
@@ -424,7 +425,7 @@ public class PlayerScript : MonoBehaviour
             Destroy(la);
         }
 
-        if (dontReload)
+        if (dontReload || !gameObject.scene.isLoaded)
         {
             return;
         }

@@ -9,6 +9,9 @@ public class SpecialBubble : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
+        // An unloading scene destroys it too; that is no pop.
+        if (!gameObject.scene.isLoaded)
+            return;
         GameObject.Find("QuestTracker").GetComponent<QuestTrackerScript>().Did(2);
         Object.Instantiate(Resources.Load("hole"), transform.position, Quaternion.identity);
         GameObject.Find("End").GetComponent<CircleCollider2D>().enabled = true;

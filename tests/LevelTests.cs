@@ -118,7 +118,7 @@ public class LevelTests
     [Fact]
     public void CuttingTheWireFreesTheEyeAndStartsAivoWhoseBulletsComeInWindowsAndTheEyeEndsObjectiveOne()
     {
-        World.Level(() =>
+        Action pelican = () =>
         {
             Objectives(3);
             var eye = World.Body("eye", -8, 20, radius: 1, kinematic: true);
@@ -129,7 +129,13 @@ public class LevelTests
             aivo.AddComponent<AivoScript>().bullet = World.Prefab("bullet", typeof(Rigidbody2D));
             Scenes.Make("wire", 0, 30).AddComponent<PelicanWireCut>();
             Scenes.Make("eggplace", 0, -50);
-        });
+        };
+        // The level ending with the wire and the eye left neither cuts the wire nor leaves a broken eye.
+        World.Level(pelican);
+        World.Leave();
+        Assert.Null(World.Find("broken eye"));
+
+        World.Level(pelican);
         var eye = World.Find("eye");
         var toPlayer = World.Player.transform.position - eye.transform.position;
         Assert.Equal(Mathf.Repeat(Mathf.Atan2(toPlayer.y, toPlayer.x) * 180 / Mathf.PI - 185, 360), eye.transform.rotation.eulerAngles.z, 1);
@@ -157,6 +163,15 @@ public class LevelTests
     [Fact]
     public void LungMakesColoniesInZeroGravityThenASwarmWithItsMessageAndTheSpecialBubbleOpensEnd()
     {
+        // The level ending with the special bubble left neither completes step 2 nor leaves a hole.
+        World.Level(() =>
+        {
+            Scenes.Make("left bubble").AddComponent<SpecialBubble>();
+            Host.Asset("hole");
+        });
+        World.Leave();
+        Assert.Null(World.Find("hole"));
+
         World.Level(() =>
         {
             Objectives(4);

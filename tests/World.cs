@@ -78,4 +78,12 @@ static class World
         for (int i = 0; i < limit && !condition(); i++) Host.Frame(held);
         Assert.True(condition(), "not reached in " + limit + " frames");
     }
+
+    /// <summary>Wins the level by the cheat, so that it unloads with what is left in it; nothing may throw.</summary>
+    public static void Leave()
+    {
+        Host.Frame(KeyCode.H, KeyCode.O, KeyCode.P);
+        Assert.Equal("overworld", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
 }

@@ -74,7 +74,10 @@ public class WorldTests
             var blowing = Scenes.Make("blowing", -20, 10).AddComponent<BlowingUp>();
             blowing.pieces = new[] { World.Prefab("piece", typeof(Rigidbody2D)) };
             blowing.size = 1;
+            UnityEngine.Object.Instantiate(blowing.gameObject, new Vector3(-20, 20, 0), Quaternion.identity).name = "left behind";
             World.Body("shot", 5, 3).AddComponent<DestroyOnImpact>();
+            Scenes.Make("rock", 45, 1).AddComponent<BoxCollider2D>();
+            World.Body("rock shot", 45, 3).AddComponent<DestroyOnImpact>();
             World.Body("enemy shot", 10, 2.6f).AddComponent<DestroyOnImpact>();
             World.Body("muna", 15, 0.5f).AddComponent<VirusMunaScript>();
             var avoider = Floating("avoider", 30, 5, "Default");
@@ -92,8 +95,13 @@ public class WorldTests
         Host.Frames(80);
         Assert.Empty(World.All("piece"));
         Assert.Null(World.Find("shot"));
+        Assert.Null(World.Find("rock shot"));
         Assert.NotNull(World.Find("enemy shot"));
         Assert.InRange(World.Find("muna").GetComponent<Rigidbody2D>().velocity.magnitude, 0.01f, 5.2f);
+
+        // The level ending with a piece maker left throws no pieces into the next scene.
+        World.Leave();
+        Assert.Empty(World.All("piece"));
     }
 
     [Fact]
@@ -141,6 +149,12 @@ public class WorldTests
         Assert.True(Vector3.Distance(cam.position, World.Player.transform.position) > 3);
         Host.Frames(20);
         Assert.True(Vector3.Distance(cam.position, World.Player.transform.position) < 2);
+
+        // Upright, gravity turned from where it started is pulled back, and the camera with it.
+        cam.GetComponent<CameraGravity>().SetGravityDirection(new Vector2(-1, -3));
+        Host.Frames(400);
+        Assert.True(Vector2.Dot(Physics2D.gravity.normalized, new Vector2(0, -1)) > 0.999f);
+        Assert.True(Vector2.Dot(cam.up, new Vector2(0, 1)) > 0.999f);
 
         cam.GetComponent<CameraGravity>().StartRotation();
         Host.Frames(200);

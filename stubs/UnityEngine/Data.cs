@@ -202,6 +202,8 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
+        /// <summary>False once the scene has begun to unload, while its objects are destroyed.</summary>
+        public bool isLoaded => name != null && !Host.unloading;
     }
 
     public static class SceneManager

@@ -75,6 +75,8 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
         public bool activeSelf => active;
+        /// <summary>The scene that the object is in: the active one.</summary>
+        public SceneManagement.Scene scene => Host.active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         /// <summary>In a scene: alive, active, and not under a prefab asset.</summary>
         internal bool live => !destroyed && activeInHierarchy && !Root.asset;
