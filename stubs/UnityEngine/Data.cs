@@ -214,7 +214,7 @@ namespace UnityEngine.SceneManagement
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= Host.scenes.Count)
                 Debug.LogError("Scene " + sceneBuildIndex + " couldn't be loaded: it is not in the build");
-            else if (!Host.unloading)
+            else
                 Host.pendingLoad = sceneBuildIndex;
         }
     }
