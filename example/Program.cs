@@ -76,7 +76,7 @@ public static class Scenes
         destroyer.explosion = boom;
         destroyer.pointText = pointText;
         destroyer.explosionCount = 3;
-        destroyer.explisionDelay = 0.3f;
+        destroyer.explosionDelay = 0.3f;
         destroyer.explosionXDither = 1;
         destroyer.explosionYDither = 1;
         questObjective = Host.Asset("objective");
@@ -107,7 +107,7 @@ public static class Scenes
         reticle.travelTime = 0.5f;
 
         var controller = Make("camera controller").AddComponent<CameraController>();
-        controller.woeldCaemela = camera;
+        controller.worldCamera = camera;
         controller.reticle = reticle;
         controller.zoomCurve = Linear();
         controller.explosionPrefab = explosion;

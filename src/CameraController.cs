@@ -15,7 +15,7 @@ public class CameraController : Singleton<CameraController> {
     private float animationDuration = 0.8f;
     public GameObject explosionPrefab;
     public Reticle reticle;
-    public Camera woeldCaemela;
+    public Camera worldCamera;
     public AnimationCurve zoomCurve;
     public Transform spawnLocation;
 
@@ -35,8 +35,8 @@ public class CameraController : Singleton<CameraController> {
     private void Start()
     {
         // This starting pose is the zoomed-out end of every zoom animation.
-        zoomOutSize = woeldCaemela.orthographicSize;
-        zoomOutPosition = woeldCaemela.transform.position;
+        zoomOutSize = worldCamera.orthographicSize;
+        zoomOutPosition = worldCamera.transform.position;
         targetables = new List<Targetable>(GameObject.FindGameObjectsWithTag("Targetable").Select((i) => i.GetComponent<Targetable>()));
         // Beaten creatures are removed, except the most recent one, which stays for its sneeze and
         // explosion.
@@ -440,12 +440,12 @@ public class CameraController : Singleton<CameraController> {
     private void SetWorldCameraPosition(Vector2 position)
     {
         // z is fixed at -10 so the camera stays in front of the 2D scene.
-        woeldCaemela.transform.position = new Vector3(position.x, position.y, -10f);
+        worldCamera.transform.position = new Vector3(position.x, position.y, -10f);
     }
 
     private void SetWorldCameraSize(float size)
     {
-        woeldCaemela.orthographicSize = size;
+        worldCamera.orthographicSize = size;
     }
 
     private void StartLevel()

@@ -17,7 +17,7 @@ public class CreatureDestroyer : MonoBehaviour
 
     public int explosionCount;
 
-    public float explisionDelay;
+    public float explosionDelay;
 
     public float explosionXDither;
 
@@ -51,7 +51,7 @@ public class CreatureDestroyer : MonoBehaviour
             // it.
             if (i < explosionCount - 1)
             {
-                yield return new WaitForSeconds(this.explisionDelay);
+                yield return new WaitForSeconds(this.explosionDelay);
             }
         }
 
