@@ -39,8 +39,8 @@ public class CameraGravity : MonoBehaviour {
         {
             // Goal is the original gravity turned 90° minus half of it. (0,-9.81) gives
             // (9.81,4.905), normalized (0.894,0.447). Each frame moves 3% toward it.
-            Vector2 dt = (new Vector2(-origgravity.y, origgravity.x) - origgravity / 2.0f).normalized;
-            Vector2 soll = Vector2.Lerp(gravity, dt, 0.03f);
+            Vector2 goal = (new Vector2(-origgravity.y, origgravity.x) - origgravity / 2.0f).normalized;
+            Vector2 soll = Vector2.Lerp(gravity, goal, 0.03f);
             
             SetGravityDirection(soll);
         }

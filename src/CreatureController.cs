@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CreatureController : MonoBehaviour, IMapController
 {
-    public Transform p;
+    public Transform player;
     public Camera natureCam;
 
     public void CloseLevel()
@@ -15,7 +15,7 @@ public class CreatureController : MonoBehaviour, IMapController
     /// </summary>
     public Vector2 GetPlayersCenterRelativePosition()
     {
-        return this.p.position - this.transform.position;
+        return this.player.position - this.transform.position;
     }
 
     public void StartLevel()

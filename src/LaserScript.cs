@@ -3,11 +3,11 @@ using UnityEngine;
 
 public class LaserScript : MonoBehaviour
 {
-    private float start;
+    private float starttime;
 
     void Start()
     {
-        start = Time.time;
+        starttime = Time.time;
     }
 
     void Update()
@@ -16,8 +16,8 @@ public class LaserScript : MonoBehaviour
         Vector3 end = GetComponent<LineRenderer>().GetPosition(1);
 
         // Hits everything along 150 units except the player and layer 5, and does so each frame.
-        RaycastHit2D[] tors = Physics2D.RaycastAll(start, (end - start).normalized, 150, ~(LayerMask.GetMask("player") | 32));
-        foreach (RaycastHit2D t in tors)
+        RaycastHit2D[] hits = Physics2D.RaycastAll(start, (end - start).normalized, 150, ~(LayerMask.GetMask("player") | 32));
+        foreach (RaycastHit2D t in hits)
         {
             try
             {
@@ -52,7 +52,7 @@ public class LaserScript : MonoBehaviour
     void FixedUpdate()
     {
         // Widths grow during the first 0.2 s and then stay fixed: start 0.6, end 1.5.
-        GetComponent<LineRenderer>().startWidth = 0.2f + Mathf.Min(0.2f, Time.time - start) * 2;
-        GetComponent<LineRenderer>().endWidth = 0.5f + Mathf.Min(0.2f, Time.time - start) * 5;
+        GetComponent<LineRenderer>().startWidth = 0.2f + Mathf.Min(0.2f, Time.time - starttime) * 2;
+        GetComponent<LineRenderer>().endWidth = 0.5f + Mathf.Min(0.2f, Time.time - starttime) * 5;
     }
 }

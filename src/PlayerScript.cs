@@ -32,7 +32,7 @@ public class PlayerScript : MonoBehaviour
     public GameObject egg;
     public GameObject lasersprite;
     float laserstarttime;
-    GameObject la;
+    GameObject laser;
 
     bool jumping = false;
     float jumpstart;
@@ -159,13 +159,13 @@ public class PlayerScript : MonoBehaviour
                 Destroy(GameObject.Find("lappu"));
             }
             laserstarttime = Time.time;
-            la = GameObject.Instantiate(lasersprite, Vector3.zero, Quaternion.identity);
+            laser = GameObject.Instantiate(lasersprite, Vector3.zero, Quaternion.identity);
 
             GetComponent<AudioSource>().Play();
             GetComponent<Animator>().SetTrigger("Laser");
         }
 
-        if (la != null)
+        if (laser != null)
         {
             const float maxdist = 200;
 
@@ -178,14 +178,14 @@ public class PlayerScript : MonoBehaviour
 
             // The start point is offset to the creature's emitter, and both ends are moved 3 units
             // toward the camera to draw in front.
-            la.GetComponent<LineRenderer>().SetPosition(0, transform.position  + 3f*Vector3.back +  0.65f * transform.up - 0.6f * transform.right);
+            laser.GetComponent<LineRenderer>().SetPosition(0, transform.position  + 3f*Vector3.back +  0.65f * transform.up - 0.6f * transform.right);
             if (rayHit.collider != null && rayHit.distance < maxdist)
             {
-                la.GetComponent<LineRenderer>().SetPosition(1, (Vector3)rayHit.point + 3f * Vector3.back);
+                laser.GetComponent<LineRenderer>().SetPosition(1, (Vector3)rayHit.point + 3f * Vector3.back);
             }
             else
             {
-                la.GetComponent<LineRenderer>().SetPosition(1, transform.position + dir * maxdist + 3f*Vector3.back);
+                laser.GetComponent<LineRenderer>().SetPosition(1, transform.position + dir * maxdist + 3f*Vector3.back);
             }
 
 
@@ -193,9 +193,9 @@ public class PlayerScript : MonoBehaviour
 
         // The beam stays for 0.3 s, shorter than the one-second cooldown, so only one beam exists
         // at a time.
-        if (la != null && Time.time - laserstarttime > 0.3f)
+        if (laser != null && Time.time - laserstarttime > 0.3f)
         {
-            Destroy(la);
+            Destroy(laser);
         }
 
         if (Input.GetKey(KeyCode.H) && Input.GetKey(KeyCode.O) && Input.GetKey(KeyCode.P))
@@ -420,9 +420,9 @@ public class PlayerScript : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        if (la != null)
+        if (laser != null)
         {
-            Destroy(la);
+            Destroy(laser);
         }
 
         if (dontReload || !gameObject.scene.isLoaded)

@@ -45,7 +45,7 @@ public class PartsTests
         {
             var creature = Scenes.Make("creature", 2, 3).AddComponent<CreatureController>();
             creature.natureCam = Scenes.Make("nature").AddComponent<Camera>();
-            creature.p = Scenes.Make("players", 5, 7).transform;
+            creature.player = Scenes.Make("players", 5, 7).transform;
         });
         IMapController map = GameObject.Find("creature").GetComponent<CreatureController>();
         var cam = GameObject.Find("nature").GetComponent<Camera>();
