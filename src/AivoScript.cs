@@ -34,7 +34,7 @@ public class AivoScript : MonoBehaviour {
             if (Random.Range(0, 5)==0)
             {
                 Vector3 dir = GameObject.Find("player").transform.position - transform.position;
-                GameObject nb = Object.Instantiate(bullet, transform.position, Quaternion.identity) as GameObject;
+                GameObject nb = Object.Instantiate(bullet, transform.position, Quaternion.identity);
                 nb.GetComponent<Rigidbody2D>().velocity=(dir*1.5f);
                 Destroy(nb, 0.9f);
             }

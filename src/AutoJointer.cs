@@ -23,7 +23,7 @@ public class AutoJointer : MonoBehaviour {
                 // Distance is measured in 2D only; markers under 1.2 units apart are linked.
                 if ((v - w).magnitude < 1.2f)
                 {
-                    DistanceJoint2D joint = transform.parent.gameObject.AddComponent<DistanceJoint2D>() as DistanceJoint2D;
+                    DistanceJoint2D joint = transform.parent.gameObject.AddComponent<DistanceJoint2D>();
                     joint.connectedBody = g.transform.parent.GetComponent<Rigidbody2D>();
                     joint.autoConfigureDistance = true;
                     joint.autoConfigureConnectedAnchor = false;

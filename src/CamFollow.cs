@@ -11,15 +11,10 @@ public class CamFollow : MonoBehaviour {
     /// </summary>
     void Update()
     {
-        var rigidbod = followed.GetComponent<Rigidbody2D>();
         float moveamt = 0.25f;
         if (speedormul != 0.0f)
             moveamt *= speedormul;
-        Vector3 a = Vector3.zero;
-        if (rigidbod == null)
-            a = followed.transform.position;
-        else
-            a = followed.transform.position;
+        Vector3 a = followed.transform.position;
         if (Vector3.Distance(transform.position, a) > 5.0f)
             speedmode = true;
         if (Vector3.Distance(transform.position, a) < 2.0f)

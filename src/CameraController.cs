@@ -241,8 +241,7 @@ public class CameraController : Singleton<CameraController> {
     /// </summary>
     public void NextTarget()
     {
-        bool fixd = FixTarget();
-        if (!fixd)
+        if (!FixTarget())
         {
             return;
         }
@@ -299,8 +298,7 @@ public class CameraController : Singleton<CameraController> {
     /// </summary>
     public void PreviousTarget()
     {
-        bool fixd = FixTarget();
-        if (!fixd)
+        if (!FixTarget())
         {
             return;
         }
@@ -470,10 +468,7 @@ public class CameraController : Singleton<CameraController> {
         {
             return Vector2.zero;
         }
-        var newPos = target.targetTransform.position;
-        Vector2 targetWorldPosition = newPos;
-
-        return targetWorldPosition;
+        return target.targetTransform.position;
     }
 
     private float GetCloseUpSize()

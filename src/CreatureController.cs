@@ -20,7 +20,7 @@ public class CreatureController : MonoBehaviour, IMapController
 
     public void StartLevel()
     {
-        CreatureController.print("started");
+        print("started");
         this.natureCam.enabled = true;
     }
 }

@@ -45,7 +45,7 @@ public class CreatureDestroyer : MonoBehaviour
                 this.GetPlacePosition() + offset,
                 Quaternion.identity);
             this.GetComponent<AudioSource>().PlayOneShot(this.explosionSound);
-            CreatureDestroyer.print("Placed an explosion");
+            print("Placed an explosion");
             Destroy(explosion, 1);
             // No wait after the final explosion; the fixed one-second pause that follows covers
             // it.

@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class PelicanWireCut : MonoBehaviour {
-    public PelicanWireCut()
-    {
-    }
-
     void OnDestroy()
     {
         // An unloading scene destroys it too; that is no cut.

@@ -226,7 +226,7 @@ public class PlayerScript : MonoBehaviour
     {
         for (int i = 0; i < 30; i++)
         {
-            GameObject newbie = GameObject.Instantiate(egg, transform.position - transform.up * 1.5f + (Vector3)(Random.insideUnitCircle * 2f), Quaternion.identity);
+            GameObject.Instantiate(egg, transform.position - transform.up * 1.5f + (Vector3)(Random.insideUnitCircle * 2f), Quaternion.identity);
 
         }
     }
@@ -291,7 +291,7 @@ public class PlayerScript : MonoBehaviour
             {
                 force_multip = 15;
             }
-            GetComponent<Rigidbody2D>().AddForce((Vector2)(transform.up * force_multip));
+            GetComponent<Rigidbody2D>().AddForce(transform.up * force_multip);
         }
 
         if (Input.GetKeyUp(KeyCode.W) || Time.time - jumpstart > 0.5f)
@@ -335,7 +335,7 @@ public class PlayerScript : MonoBehaviour
         {
 
 
-            GetComponent<Rigidbody2D>().AddForce((Vector2)(transform.up * 12));
+            GetComponent<Rigidbody2D>().AddForce(transform.up * 12);
         }
     }
 

@@ -11,7 +11,7 @@ public class PopofyScript : MonoBehaviour
         for(int i = 0; i < 10; i++)
         {
             Vector3 pos = new Vector3(Random.Range(-13, 28), Random.Range(-630, -20));
-            GameObject newpop = GameObject.Instantiate(popo, pos, Quaternion.identity);
+            GameObject.Instantiate(popo, pos, Quaternion.identity);
         }
     }
 

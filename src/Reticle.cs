@@ -26,8 +26,7 @@ public class Reticle : MonoBehaviour
 
             var ratio = travelled / travelTime;
 
-            var trans = Vector2.Lerp(startPosition, (Vector2)target.targetTransform.position, curve.Evaluate(ratio));
-            transform.position = trans;
+            transform.position = Vector2.Lerp(startPosition, target.targetTransform.position, curve.Evaluate(ratio));
             
             travelled += Time.deltaTime;
 
@@ -51,6 +50,6 @@ public class Reticle : MonoBehaviour
         travelled = 0;
         target = targetable;
         magneting = true;
-        startPosition = (Vector2)transform.position;
+        startPosition = transform.position;
     }
 }
