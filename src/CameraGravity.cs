@@ -18,7 +18,6 @@ public class CameraGravity : MonoBehaviour {
     public void StartRotation()
     {
         upright = false;
-        origgravity = Physics2D.gravity;
         falltime = Time.time;
     }
 
